@@ -33,8 +33,8 @@ public static class Host
             case ["space"]: Press(KeyCode.Space); break;
             case ["escape"]: Press(KeyCode.Escape); break;
             case ["click", var name] when On<Button>(name) is Button button: button.onClick(); break;
-            case ["slide", var name, var value] when Number(value) <= 1 && On<Scrollbar>(name) is Scrollbar bar:
-                bar.value = Number(value).Value;
+            case ["slide", var name, var value] when Number(value) is float level && level <= 1 && On<Scrollbar>(name) is Scrollbar bar:
+                bar.value = level;
                 bar.onDrag();
                 break;
             case ["wait", var value] when Number(value) is float seconds: Engine.Frames((int)Math.Round(seconds * 60)); break;

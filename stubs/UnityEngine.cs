@@ -113,13 +113,14 @@ public static class Engine
     static HashSet<(BoxCollider2D, BoxCollider2D)> touching = new();
 
     static IEnumerable<GameObject> Active() => objects.ToList().Where(g => g.activeInHierarchy);
-    static IEnumerable<MonoBehaviour> Behaviours() => Active().SelectMany(g => g.GetComponents<MonoBehaviour>()).Where(b => b.enabled).ToList();
+    static IEnumerable<MonoBehaviour> Enabled(GameObject g) => g.GetComponents<MonoBehaviour>().Where(b => b.enabled);
+    static IEnumerable<MonoBehaviour> Behaviours() => Active().SelectMany(Enabled).ToList();
     static void Call(MonoBehaviour b, string method, params object[] args) =>
         b.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)?.Invoke(b, args);
 
     internal static void Send(GameObject g, string method, params object[] args)
     {
-        foreach (var b in g.GetComponents<MonoBehaviour>().Where(b => b.enabled)) Call(b, method, args);
+        foreach (var b in Enabled(g)) Call(b, method, args);
     }
 
     internal static void Step(Routine r)
