@@ -217,7 +217,7 @@ public static class PlayerPrefs
     public static string path { get => file; set { file = value; values = null; } }
     static Dictionary<string, string> Values => values ??= File.Exists(file) ? File.ReadAllLines(file).Select(l => l.Split('=')).ToDictionary(p => p[0], p => p[1]) : new();
     public static int GetInt(string key) => int.Parse(Values.GetValueOrDefault(key, "0"));
-    public static float GetFloat(string key) => float.Parse(Values.GetValueOrDefault(key, "0"), CultureInfo.InvariantCulture);
+    public static float GetFloat(string key, float defaultValue = 0) => Values.TryGetValue(key, out var v) ? float.Parse(v, CultureInfo.InvariantCulture) : defaultValue;
     public static void SetInt(string key, int value) => Values[key] = value.ToString();
     public static void SetFloat(string key, float value) => Values[key] = value.ToString(CultureInfo.InvariantCulture);
     public static void Save() => File.WriteAllLines(file, Values.Select(p => p.Key + "=" + p.Value));

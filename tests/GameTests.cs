@@ -68,10 +68,12 @@ public class GameTests : IDisposable
     [Fact]
     public void OptionsAndSoundPanelsOpenAndClose()
     {
-        Host.Start();
+        Scenes.Register();
+        SceneManager.LoadScene("Menu");
+        Engine.Frame();
         Assert.Equal(0, Find("OptionsPanel").transform.localScale.x);
-        Assert.Contains("can't", Host.Do("click Reset"));
-        Do("click Options", "click Sound");
+        Assert.Contains("can't", Host.Do("click Back"));
+        Do("wait 0.02", "click Options", "click Sound");
         Assert.True(Open("OptionsPanel") && Open("SoundPanel"));
         Do("click Back");
         Assert.True(Open("OptionsPanel") && !Open("SoundPanel"));
@@ -82,6 +84,11 @@ public class GameTests : IDisposable
     [Fact]
     public void SoundSettingsChangeLiveSaveRestoreAndReachTheGame()
     {
+        Host.Start();
+        float[] Volumes() => new[] { Logic.audioSource.volume, Logic.musicSource.volume, Get<AudioSource>("Bird").volume };
+        Assert.Equal(new[] { 1, 0.25f, 1 }, Volumes());
+        Do("click Options", "click Sound", "slide SoundVolume 0", "slide MusicVolume 0", "slide BirdVolume 0", "click Back");
+        Assert.Equal(new[] { 1, 0.25f, 1 }, Volumes());
         PlayerPrefs.SetFloat("soundVolume", 0.5f);
         PlayerPrefs.SetFloat("musicVolume", 0.1f);
         PlayerPrefs.SetFloat("birdVolume", 1);
@@ -161,6 +168,8 @@ public class GameTests : IDisposable
     public void EscapePausesAndEscapeOrResumeResumes()
     {
         Game();
+        Do("escape", "escape", "wait 1");
+        Assert.Equal(0, Y("Bird"));
         Do("space", "wait 0.2");
         float speed = Get<Rigidbody2D>("Bird").velocity.y;
         Do("escape");

@@ -53,8 +53,8 @@ public class ModifySound : MonoBehaviour
     // remplace le volume temp par le volume sauvegardé
     public void StopChange()
     {
-        soundSource.volume = PlayerPrefs.GetFloat("soundVolume");
-        musicSource.volume = PlayerPrefs.GetFloat("musicVolume");
-        birdSource.volume = PlayerPrefs.GetFloat("birdVolume");
+        soundSource.volume = PlayerPrefs.GetFloat("soundVolume", maxSound);
+        musicSource.volume = PlayerPrefs.GetFloat("musicVolume", maxMusic);
+        birdSource.volume = PlayerPrefs.GetFloat("birdVolume", maxBird);
     }
 }

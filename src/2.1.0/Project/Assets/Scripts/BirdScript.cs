@@ -23,7 +23,7 @@ public class BirdScript : MonoBehaviour
         audioSource = GetComponent<AudioSource>();
 
         // Mettre à jour les propriétés persistante du sons
-        audioSource.volume = PlayerPrefs.GetFloat("birdVolume");
+        audioSource.volume = PlayerPrefs.GetFloat("birdVolume", ModifySound.maxBird);
 
         anim  = GetComponent<Animator>();
 
@@ -52,7 +52,7 @@ public class BirdScript : MonoBehaviour
             // remettre le temps à la normal et renvoyer la vélocité
             else if(!logic.gameIsPaused && Time.timeScale == 0)
             {
-                rb.gravityScale = 1;
+                rb.gravityScale = logic.gameIsRunning ? 1 : 0;
                 rb.velocity = pausedVelocity;
                 Time.timeScale = 1;
             }

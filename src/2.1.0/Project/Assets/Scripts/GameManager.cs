@@ -34,8 +34,8 @@ public class GameManager : MonoBehaviour
         gameIsRunning = false;
         gameIsOver = false;
         gameIsPaused = false;
-        audioSource.volume = PlayerPrefs.GetFloat("soundVolume");
-        musicSource.volume = PlayerPrefs.GetFloat("musicVolume");
+        audioSource.volume = PlayerPrefs.GetFloat("soundVolume", ModifySound.maxSound);
+        musicSource.volume = PlayerPrefs.GetFloat("musicVolume", ModifySound.maxMusic);
     }
 
     void Update()
