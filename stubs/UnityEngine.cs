@@ -139,11 +139,7 @@ public static class Engine
     {
         Time.deltaTime = Time.timeScale / 60f;
         (Input.down, Input.pressed) = (Input.pressed, new());
-        foreach (var b in Behaviours().Where(b => !b.started))
-        {
-            b.started = true;
-            Call(b, "Start");
-        }
+        Start();
         Physics();
         foreach (var b in Behaviours().Where(b => b.started)) Call(b, "Update");
         foreach (var r in routines.ToList())
@@ -158,6 +154,17 @@ public static class Engine
         SceneManager.scenes[SceneManager.current = SceneManager.next]();
         SceneManager.next = null;
         foreach (var b in Behaviours()) Call(b, "Awake");
+        Start();
+    }
+
+    // As in Unity, also before a loaded scene is first shown.
+    static void Start()
+    {
+        foreach (var b in Behaviours().Where(b => !b.started))
+        {
+            b.started = true;
+            Call(b, "Start");
+        }
     }
 
     static void Physics()

@@ -73,7 +73,7 @@ public class GameTests : IDisposable
         Engine.Frame();
         Assert.Equal(0, Find("OptionsPanel").transform.localScale.x);
         Assert.Contains("can't", Host.Do("click Back"));
-        Do("wait 0.02", "click Options", "click Sound");
+        Do("click Options", "click Sound");
         Assert.True(Open("OptionsPanel") && Open("SoundPanel"));
         Do("click Back");
         Assert.True(Open("OptionsPanel") && !Open("SoundPanel"));

@@ -24,7 +24,6 @@ public static class Scenes
         menu.optionsAnimator = menu.options.AddComponent<Animator>();
         menu.sounds = Text("SoundPanel", "SOUND").gameObject;
         menu.soundAnimator = menu.sounds.AddComponent<Animator>();
-        menu.options.transform.localScale = menu.sounds.transform.localScale = Vector3.zero;
         var sound = Add<ModifySound>("ModifySound");
         sound.logic = logic.gameObject;
         sound.birdSource = bird.GetComponent<AudioSource>();
