@@ -33,9 +33,7 @@ public class SpawnScript : MonoBehaviour
     private void SpawnPipe()
     {
         timer = 0;
-        float newMax = heightOffset;
-        float newMin = (-heightOffset);
 
-        Instantiate(pipe, new Vector3(transform.position.x, Random.Range(newMin, newMax)), transform.rotation);
+        Instantiate(pipe, new Vector3(transform.position.x, Random.Range(-heightOffset, heightOffset)), transform.rotation);
     }
 }
