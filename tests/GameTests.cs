@@ -149,7 +149,7 @@ public class GameTests : IDisposable
         Game();
         FlyThroughGap();
         Assert.Equal("1", Text("Score"));
-        Assert.Equal(1, Count("plays score"));
+        Assert.Equal(1, Count("plays score at volume 1.00"));
     }
 
     [Fact]

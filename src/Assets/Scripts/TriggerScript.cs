@@ -9,7 +9,7 @@ public class TriggerScript : MonoBehaviour
     {
         logic = GameObject.FindGameObjectWithTag("Manager").GetComponent<GameManager>();
         audioSource = GetComponent<AudioSource>();
-        audioSource.volume = PlayerPrefs.GetFloat("soundVolume");
+        audioSource.volume = PlayerPrefs.GetFloat("soundVolume", ModifySound.maxSound);
     }
 
     /*
